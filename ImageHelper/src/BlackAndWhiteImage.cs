@@ -1,0 +1,6 @@
+namespace Peldador.TransApplet80.ImageHelper
+{
+    public class BlackAndWhiteImage
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Peldador.TransApplet80.ImagePacket80
+{
+    public class ImagePacket80
+    {
+    }
+}
