@@ -812,22 +812,24 @@ namespace Peldador.TransApplet80.FlvInputA80
 				// The returned Bitmap wraps bufferPtr directly. Freeing it on the next call means
 				// each bitmap is usable only until getFrame runs again.
 				Marshal.FreeHGlobal(bufferPtr);
-				bufferPtr = Marshal.AllocHGlobal(w3*height);
+				bufferPtr = Marshal.AllocHGlobal(width*4*height);
 				
 				byte* bufferPtr1 = (byte *)(void *)bufferPtr;
 				for(int h=0; h<height; h++)
 				{
-					// Swaps the first and third byte of each pixel, from RGB24 order to the B,G,R
-					// byte order that Format24bppRgb keeps in memory.
+					// Swaps the first and third byte of each pixel, from RGB24 order to the B,G,R,unused
+					// byte order of Format32bppRgb: libgdiplus reads a 24bpp bitmap made on a buffer
+					// as four bytes a pixel.
 					for(int w=0; w<w3; w+=3)
 					{
 		         		*bufferPtr1++ = ptr1[w3*h+w+2];
 		         		*bufferPtr1++ = ptr1[w3*h+w+1];
 		         		*bufferPtr1++ = ptr1[w3*h+w];
+		         		*bufferPtr1++ = 255;
 					}
 				}
 				b = null;
-				b = new Bitmap(width,height, w3,PixelFormat.Format24bppRgb,bufferPtr);
+				b = new Bitmap(width,height, width*4,PixelFormat.Format32bppRgb,bufferPtr);
 				return b;
 				
 			}
