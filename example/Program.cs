@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Text.RegularExpressions;
 using Peldador.TransApplet80.VisualData_ColorCorrection;
 
 // Corrects the colours of the image IN and saves the result to OUT.
@@ -16,7 +17,7 @@ class Program
         correction.setImage(new Bitmap(args[0]));
         Bitmap corrected = correction.getImage();
         corrected.Save(args[1]);
-        Console.WriteLine(correction.message.Trim());
+        Console.WriteLine(Regex.Replace(correction.message, @"\s*\n\s*", "\n").Trim());
         return 0;
     }
 }
