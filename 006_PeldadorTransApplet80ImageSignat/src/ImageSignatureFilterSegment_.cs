@@ -230,6 +230,10 @@ namespace Peldador.TransApplet80.ImageSignatureFilterSegment80
             // the layer that created it.
             abmSeg = new SampleSegments.SampleSegments(f1.a.d, f1.a.pixtureBox1, f1.script);
         }
+        public bool start_As_Phase1(String sSource, String sKey)
+        {
+            return start_As_Phase1(new String[] { sSource }, sKey);
+        }
         public bool start_As_Phase1(String[] sSource, String sKey)
        {
             // The sample file is checked before the source list, so a missing sample reports
