@@ -62,16 +62,17 @@ namespace Peldador.TransApplet80.SampleSegments
         }
 
         /// <summary>
-        /// Red, green and blue of each pixel of b scaled by f, each taken from its nearest pixel.
+        /// Red, green and blue of each pixel of b scaled by f.
         /// </summary>
         int[] getPixels(Bitmap b, double f, out int w, out int h)
         {
             w = Math.Max(1, (int)Math.Round(b.Width * f)); h = Math.Max(1, (int)Math.Round(b.Height * f));
+            Bitmap scaled = ImageProcessing80.ImageProcessing80.getBitmap24(b, w, h);
             int[] p = new int[w * h * 3];
             for (int y = 0; y < h; y++)
                 for (int x = 0; x < w; x++)
                 {
-                    Color c = b.GetPixel(Math.Min(b.Width - 1, (int)(x / f)), Math.Min(b.Height - 1, (int)(y / f)));
+                    Color c = scaled.GetPixel(x, y);
                     p[(y * w + x) * 3] = c.R; p[(y * w + x) * 3 + 1] = c.G; p[(y * w + x) * 3 + 2] = c.B;
                 }
             return p;
