@@ -73,6 +73,25 @@ public class ImageSignatureFilterSegment80Tests
         {
             Assert.Equal(new Size(40, 30), b.Size);
         }
+
+        // A red ramp 250x120 is searched scaled down; its sample lies at the right edge.
+        string wide = dir + "/w.png", edge = dir + "/edge.png";
+        using (Bitmap b = new Bitmap(250, 120))
+        using (Graphics g = Graphics.FromImage(b))
+        {
+            for (int x = 0; x < 250; x++)
+                g.FillRectangle(new SolidBrush(Color.FromArgb(x, 0, 0)), x, 0, 1, 120);
+            b.Save(wide, ImageFormat.Png);
+            using (Bitmap s = b.Clone(new Rectangle(197, 45, 53, 30), b.PixelFormat))
+                s.Save(edge, ImageFormat.Png);
+        }
+        Assert.True(segmenter().getImageFiles_Samplebased(wide, edge, dir + "/s3.txt"));
+        string[] row = read(dir + "/s3.txt")[0];
+        Assert.True(int.Parse(row[2]) + int.Parse(row[4]) <= 250);
+        using (Bitmap b = new Bitmap(dir + "/w_0.jpg"))
+        {
+            Assert.Equal(new Size(53, 30), b.Size);
+        }
     }
 
     [Fact]

@@ -54,7 +54,7 @@ namespace Peldador.TransApplet80.SampleSegments
                     }
                 String fileName = h80.getFileName(s);
                 r.addImageID(h80.getIDFromFileName(fileName)); r.addImageName(fileName); r.addImagePath(h80.getDirectory(s));
-                r.addX("" + (int)Math.Round(bx / f)); r.addY("" + (int)Math.Round(by / f));
+                r.addX("" + Math.Min((int)Math.Round(bx / f), b.Width - sample.Width)); r.addY("" + Math.Min((int)Math.Round(by / f), b.Height - sample.Height));
                 r.addW("" + sample.Width); r.addH("" + sample.Height);
                 r.addScore("" + (int)(100 - best * 100.0 / (sw * sh * 3) / 255));
             }
