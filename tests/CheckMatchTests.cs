@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using Peldador.TransApplet80.Utility80;
 using Xunit;
@@ -66,6 +67,25 @@ public class CheckMatchTests
         Assert.False(new CheckMatch(new RichTextBox(), p, p, d, d + "/m.txt").getStatus());
         File.WriteAllText(d + "/m.txt", "");
         Assert.True(new CheckMatch(new RichTextBox(), p, p, d, d + "/m.txt").getStatus());
+    }
+
+    [Fact]
+    public void StopEndsACheckRunningOnAThread()
+    {
+        string d = folder();
+        image(d + "/a.png", Color.Red);
+        File.WriteAllText(d + "/match.txt", "a.png\ta.png\t1\na.png\ta.png\t2\na.png\ta.png\t3\n");
+        RichTextBox t = new RichTextBox();
+        CheckMatch cm = new CheckMatch(t, new PictureBox(), new PictureBox(), d, d + "/match.txt");
+        cm.DelayTime = 1000;
+        Thread worker = new Thread(cm.threadStart);
+        worker.Start(null);
+        for (int i = 0; i < 50 && !t.Text.Contains(" - "); i++)
+            Thread.Sleep(100);
+
+        Assert.True(cm.stop());
+        Assert.True(worker.Join(5000));
+        Assert.Contains("Pairs shown: 1\n", t.Text);
     }
 
     [Fact]

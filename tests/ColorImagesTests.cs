@@ -26,4 +26,22 @@ public class ColorImagesTests
         Assert.Equal(new[] { 167, 0, 0 }, new[] { ci.getRedAvg_3_3(), ci.getGreenAvg_3_3(), ci.getBlueAvg_3_3() });
         Assert.Equal(Color.FromArgb(100, 50, 20).ToArgb(), source.GetPixel(4, 2).ToArgb());
     }
+
+    [Fact]
+    public void CorrectionsBelowZeroGiveBlack()
+    {
+        ColorImages ci = new ColorImages();
+        ci.setImage(plain(4, 2, Color.FromArgb(20, 20, 20)));
+
+        Assert.True(ci.process2(-40, 1, 0, -40, 1, 0, -40, 1, 0));
+        Assert.Equal(Color.Black.ToArgb(), ci.getColorImage().GetPixel(0, 0).ToArgb());
+        Assert.Equal(0, ci.getRedAvg());
+
+        Assert.True(ci.process3(-40, -40, -40, 1, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0));
+        Assert.Equal(Color.Black.ToArgb(), ci.getColorImage().GetPixel(0, 0).ToArgb());
+        Assert.Equal(0, ci.getGreenAvg());
+
+        Assert.True(ci.process3_old(-40, -40, -40, 1, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0));
+        Assert.Equal(Color.Black.ToArgb(), ci.getColorImage().GetPixel(0, 0).ToArgb());
+    }
 }

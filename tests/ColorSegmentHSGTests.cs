@@ -71,6 +71,24 @@ public class ColorSegmentHSGTests
     }
 
     [Fact]
+    public void ScoresARegionOfMillionsOfPixels()
+    {
+        string path = Path.Combine(Path.GetTempPath(), "seg001", "large.png");
+        using (Bitmap b = new Bitmap(2000, 1500))
+        using (Graphics g = Graphics.FromImage(b))
+        {
+            g.Clear(Color.White);
+            g.FillRectangle(Brushes.Blue, 100, 100, 1800, 1300);
+            b.Save(path, ImageFormat.Png);
+        }
+        Results_1N r = segmenter().getConnectionSegment(path, 0);
+
+        long area = long.Parse(r.getW(0)) * long.Parse(r.getH(0));
+        Assert.True(area > 2200000);
+        Assert.Equal(area * 1000 / (2000 * 1500), long.Parse(r.getScore(0)));
+    }
+
+    [Fact]
     public void ReportsAMissingFileAndListsTheRegions()
     {
         ColorSegmentHSG s = segmenter();

@@ -27,11 +27,17 @@ public class VideoInput80Tests
         Assert.Equal("red", colour(video.getBitmap(0.5f)));
         Assert.Equal("blue", colour(video.getBitmap(2.0f)));
         Assert.Equal("red", colour(video.getBitmap(0.2f)));
+        Assert.Equal("red", colour(video.getBitmap(0f)));
+        Assert.Equal("red", colour(video.getBitmap(0.05f)));
 
         Assert.True(video.setVideoToImagesDir(dir + "/out/"));
         Assert.True(video.videoToImages());
         Assert.Equal(new[] { "clip.0000100.jpg", "clip.0000200.jpg", "clip.0000300.jpg" },
             Directory.GetFiles(dir + "/out").Select(Path.GetFileName).OrderBy(f => f));
+        video.setSeconds_End(1f);
+        Assert.True(video.setVideoToImagesDir(dir + "/one"));
+        Assert.True(video.videoToImages());
+        Assert.True(File.Exists(dir + "/one/clip.0000100.jpg"));
         Directory.Delete(dir, true);
     }
 

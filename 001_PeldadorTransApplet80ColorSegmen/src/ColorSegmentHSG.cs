@@ -127,9 +127,7 @@ namespace Peldador.TransApplet80.ColorSegment {
             if( cl70.canPrint ) {
                 cl70.appendText("Scaling: a, b, a/b   "+cl70.originalW+" "+cl70.new_w+" "+ratioW+" "+ratioH+"\n");
             }
-            // Integer division happens before the float conversion, so a 640+480 image over a
-            // 100+100 grid gives 5, not 5.6.
-            float ratio = (cl70.originalW + cl70.originalH) / (cl70.getNormalizedW() + cl70.getNormalizedH());
+            float ratio = (float)(cl70.originalW + cl70.originalH) / (cl70.getNormalizedW() + cl70.getNormalizedH());
 
             rTemp = null;
             rTemp = new Results_1N();
@@ -169,7 +167,7 @@ namespace Peldador.TransApplet80.ColorSegment {
                 int height1 = y2 - y;
                 // Percent of the original image area, truncated; for example a 100x50 box in
                 // 400x300 gives 5000*100/120000 = 4.
-                int percent = width1*height1*100/(cl70.originalW * cl70.originalH);
+                int percent = (int)((long)width1*height1*100/(cl70.originalW * cl70.originalH));
                 bool aTemp = (percent >= cl70.areaThreshold);
                 if( aTemp ) {
                     rTemp.addImageID(id);
@@ -182,7 +180,7 @@ namespace Peldador.TransApplet80.ColorSegment {
                     rTemp.addR(""+0);
                      // The score is the same fraction in tenths of a percent, so the same box
                      // scores 41.
-                     rTemp.addScore(""+ (width1*height1*1000/(cl70.originalW * cl70.originalH)));
+                     rTemp.addScore(""+ ((long)width1*height1*1000/(cl70.originalW * cl70.originalH)));
                 }
             }
             return true;
@@ -209,7 +207,7 @@ namespace Peldador.TransApplet80.ColorSegment {
             }
             float ratioW = (float)cl70.originalW/(float)cl70.getNormalizedW();
             float ratioH = (float)cl70.originalH/(float)cl70.getNormalizedH();
-            float ratio = (cl70.originalW + cl70.originalH) / (cl70.getNormalizedW() + cl70.getNormalizedH());
+            float ratio = (float)(cl70.originalW + cl70.originalH) / (cl70.getNormalizedW() + cl70.getNormalizedH());
             float ratio2 = ratioW * ratioH;
 
 
@@ -269,7 +267,7 @@ namespace Peldador.TransApplet80.ColorSegment {
             }
             float ratioW = (float)cl70.originalW/(float)cl70.getNormalizedW();
             float ratioH = (float)cl70.originalH/(float)cl70.getNormalizedH();
-            float ratio = (cl70.originalW + cl70.originalH) / (cl70.getNormalizedW() + cl70.getNormalizedH());
+            float ratio = (float)(cl70.originalW + cl70.originalH) / (cl70.getNormalizedW() + cl70.getNormalizedH());
             float ratio2 = ratioW * ratioH;
 
 

@@ -93,8 +93,9 @@ namespace Peldador.TransApplet80.ColorSegment {
          *  3 -- Lightness only
          */
         public bool start(string localPath, int HSG0_H1_S2_G3) {
-            Bitmap bp = new Bitmap(localPath);
-            return start(bp, HSG0_H1_S2_G3);
+            using( Bitmap bp = new Bitmap(localPath) ) {
+                return start(bp, HSG0_H1_S2_G3);
+            }
         }
         public bool start(Bitmap localImage, int HSG0_H1_S2_G3) {
             if( localImage == null ) {
@@ -188,7 +189,7 @@ namespace Peldador.TransApplet80.ColorSegment {
                 appendText("\n\n");
             }
 
-            // The result is checked only after background removal; on failure start returns true
+            // The result is checked only after background removal; on failure start returns false
             // without computing attributes.
             b = cArray.normalization();
             int backGroundValue = cArray.backgroundValue(cArray.redArray);
@@ -216,7 +217,7 @@ namespace Peldador.TransApplet80.ColorSegment {
                 appendText("Blue Background = "+ backGroundValue +"\n");
             }
             if( !b ) {
-                return true;
+                return false;
             }
 
             if( canPrint ) {

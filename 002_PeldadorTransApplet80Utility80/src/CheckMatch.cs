@@ -72,7 +72,7 @@ namespace Peldador.TransApplet80.Utility80
         public bool stop()
         {
             // Returns false when no check is running, because abms2c holds an instance only while
-            // matchDotTextCheck or check is inside run.
+            // matchDotTextCheck, check or threadStart is inside run.
             if (abms2c == null)
                 return false;
             return abms2c.stop();
@@ -126,9 +126,9 @@ namespace Peldador.TransApplet80.Utility80
                 return;
             }
             setText("Checking " + matchDotTextFile + "...\n");
-            abmBioLayerCheck ab = new abmBioLayerCheck(this);
-            ab.run(matchDotTextFile);
-            ab = null;
+            abms2c = new abmBioLayerCheck(this);
+            abms2c.run(matchDotTextFile);
+            abms2c = null;
         }
 
 

@@ -180,6 +180,7 @@ namespace Peldador.TransApplet80.FlvInputA80
 							break;
 						}
 					}
+					i = 0;
 		
 					if (videoStream == -1)
 					{
@@ -342,10 +343,10 @@ namespace Peldador.TransApplet80.FlvInputA80
 		{
 			String sVideoFName = getVideoFile();
 			// The slice keeps the dot. For "C:\v\clip.flv", start=4 and end=9, so Substring(5,5)
-			// gives "clip.".
+			// gives "clip."; a name without a dot gets one, so "C:\v\clip" gives "clip." too.
 			int start = sVideoFName.LastIndexOf("\\");
 			int end = sVideoFName.LastIndexOf(".");
-			String videoFName = sVideoFName.Substring(start+1, end-start);
+			String videoFName = end > start ? sVideoFName.Substring(start+1, end-start) : sVideoFName.Substring(start+1) + ".";
 			// Seconds times 100, zero-padded to 7 digits. For example, 1 gives "0000100.jpg".
 			int itmpFrames = (int)(i*100);
 			String s2 = "";
@@ -390,7 +391,7 @@ namespace Peldador.TransApplet80.FlvInputA80
 					
 					// A null image here (past end of file) throws, and the catch then reports
 					// failure.
-					img.Save(sVideoToImagesDir+ fileName,ImageFormat.Jpeg);
+					img.Save(Path.Combine(sVideoToImagesDir, fileName),ImageFormat.Jpeg);
 					img.Dispose();
 				}
 			}
@@ -451,8 +452,8 @@ namespace Peldador.TransApplet80.FlvInputA80
 		}
 		
 		/// <summary>
-		/// Reopening the input is the only way back to the start. reRet0 then decodes the first
-		/// video packet, which leaves i at 1.
+		/// Reopening the input and its decoder is the only way back to the start. reRet0 then
+		/// decodes the first video packet, which leaves i at 1.
 		/// </summary>
 		private bool reSet()
 		{
@@ -461,12 +462,13 @@ namespace Peldador.TransApplet80.FlvInputA80
 			{	
 				iOldFrame = 0;
 				i = 0;
+				codecCtx.Close();
+				formatCtx.CloseInputFile();
 				formatCtx = null;
 				
 				
-				formatCtx = new AvDnFormatContext(sVideoName);
-				
-				eof=false;
+				if(!initVideo())
+					return false;
 				
 				reRet0();
 				
@@ -677,6 +679,7 @@ namespace Peldador.TransApplet80.FlvInputA80
 							break;
 						}
 					}
+					i = 0;
 		
 					if (videoStream == -1)
 					{
@@ -735,8 +738,9 @@ namespace Peldador.TransApplet80.FlvInputA80
 			setStatus("iFrame = "+iFrame+"  iOldFrame = "+ iOldFrame);
 			
 			// Going back, or asking for the same frame again, needs a fresh read from the start,
-			// because advance only moves forward.
-			if(iFrame<=iOldFrame)
+			// because advance only moves forward; so does a frame the packet count has already
+			// reached, because the new frame holds no decoded picture yet.
+			if(iFrame<=iOldFrame || iFrame<=i)
 			{
 				reSet();
 			}
@@ -785,6 +789,9 @@ namespace Peldador.TransApplet80.FlvInputA80
 			try
 			{
 				Marshal.FreeHGlobal(buffer);
+				buffer = IntPtr.Zero;
+				Marshal.FreeHGlobal(bufferPtr);
+				bufferPtr = IntPtr.Zero;
 				codecCtx.Close();
 				formatCtx.CloseInputFile();
 			}
@@ -810,7 +817,7 @@ namespace Peldador.TransApplet80.FlvInputA80
 				byte* ptr1=(byte *)frame.GetData0();
 				
 				// The returned Bitmap wraps bufferPtr directly. Freeing it on the next call means
-				// each bitmap is usable only until getFrame runs again.
+				// each bitmap is usable only until getFrame or close runs again.
 				Marshal.FreeHGlobal(bufferPtr);
 				bufferPtr = Marshal.AllocHGlobal(width*4*height);
 				
@@ -883,7 +890,7 @@ namespace Peldador.TransApplet80.FlvInputA80
 			packet = null;
 			formatCtx = null;			
 			codecCtx = null;			
-			Marshal.FreeHGlobal(frameBuffer); 
+			Marshal.FreeHGlobal(buffer); 
 			System.GC.Collect();
 		}
 

@@ -389,7 +389,7 @@ namespace ImageFinder_Lite
             }
 
 
-			StreamReader sr;
+			StreamReader sr = null;
             int n = 0;
             try
             {
@@ -399,6 +399,10 @@ namespace ImageFinder_Lite
             }
             catch(Exception e)
             {
+                if(sr != null)
+                {
+                    sr.Close();
+                }
 				hp.setText(e.ToString()+"\n");
                 return false;
             }
@@ -413,11 +417,15 @@ namespace ImageFinder_Lite
                 sr = new StreamReader(fileName);
                 n = Int32.Parse(sr.ReadLine());
                 // Skips n*8 lines to confirm the file holds n complete records of eight lines
-                // each; a short file makes ReadLine return null before the end but raise no error,
-                // so this pass only guards the header parse.
+                // each; a short file makes ReadLine return null before the end and fails the load.
                 for(int i=0; i<n*8; ++i)
                 {
-                    sr.ReadLine();
+                    if(sr.ReadLine() == null)
+                    {
+                        sr.Close();
+                        hp.setText("Not enough data\n");
+                        return false;
+                    }
                 }
                 sr.Close();
             }

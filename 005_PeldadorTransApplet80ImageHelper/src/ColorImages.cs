@@ -330,6 +330,7 @@ namespace Peldador.TransApplet80.ImageHelper
 
                         int gR = (int)( colorCorrectionR_2_1 * (int)(pixelColor.R) + colorCorrectionR_2_2 * (int)(pixelColor.R) * (int)(pixelColor.R));
                         if (gR > 255) gR = 255;
+                        if (gR < 0) gR = 0;
                         // Source values above 200 are copied unchanged, overriding both the
                         // correction and the clamp, so the brightest part of each channel is never
                         // altered; e.g. R 210 stays 210 whatever the coefficients.
@@ -338,11 +339,13 @@ namespace Peldador.TransApplet80.ImageHelper
 
                         int gG = (int)(colorCorrectionG_2_1 * (int)(pixelColor.G) + colorCorrectionG_2_2 * (int)(pixelColor.G) * (int)(pixelColor.G));
                         if (gG > 255) gG = 255;
+                        if (gG < 0) gG = 0;
                         if (pixelColor.G > 200) gG = pixelColor.G;
                         vG += gG;
 
                         int gB = (int)(colorCorrectionB_2_1 * (int)(pixelColor.B) + colorCorrectionB_2_2 * (int)(pixelColor.B) * (int)(pixelColor.B));
                         if (gB > 255) gB = 255;
+                        if (gB < 0) gB = 0;
                         if (pixelColor.B > 200) gB = pixelColor.B;
                         vB += gB;
 
@@ -424,16 +427,19 @@ namespace Peldador.TransApplet80.ImageHelper
                         // 1, c2 0 on v 50 give 55.
                         int gR = (int)(colorCorrectionR_3_0 + colorCorrectionR_3_1 * (int)(pixelColor.R) + colorCorrectionR_3_2 * (int)(pixelColor.R) * (int)(pixelColor.R));
                         if (gR > 255) gR = 255;
+                        if (gR < 0) gR = 0;
                         if (pixelColor.R > 200) gR = pixelColor.R;
                         vR += gR;
 
                         int gG = (int)(colorCorrectionG_3_0 + colorCorrectionG_3_1 * (int)(pixelColor.G) + colorCorrectionG_3_2 * (int)(pixelColor.G) * (int)(pixelColor.G));
                         if (gG > 255) gG = 255;
+                        if (gG < 0) gG = 0;
                         if (pixelColor.G > 200) gG = pixelColor.G;
                         vG += gG;
 
                         int gB = (int)(colorCorrectionB_3_0 + colorCorrectionB_3_1 * (int)(pixelColor.B) + colorCorrectionB_3_2 * (int)(pixelColor.B) * (int)(pixelColor.B));
                         if (gB > 255) gB = 255;
+                        if (gB < 0) gB = 0;
                         if (pixelColor.B > 200) gB = pixelColor.B;
                         vB += gB;
 
@@ -537,16 +543,19 @@ namespace Peldador.TransApplet80.ImageHelper
                         // order of R, G and B here does not matter.
                         int gR = (int)(a0_0 + a1_00 * (int)(pixelColor.R) + a1_01 * (int)(pixelColor.G) + a1_02 * (int)(pixelColor.B) + a2__0_00 * (int)(pixelColor.R) * (int)(pixelColor.R));
                         if (gR > 255) gR = 255;
+                        if (gR < 0) gR = 0;
                         if (pixelColor.R > 200) gR = pixelColor.R;
                         vR += gR;
 
                         int gG = (int)(a0_1 + a1_10 * (int)(pixelColor.R) + a1_11 * (int)(pixelColor.G) + a1_12 * (int)(pixelColor.B) + a2__1_1 * (int)(pixelColor.G) * (int)(pixelColor.G));
                         if (gG > 255) gG = 255;
+                        if (gG < 0) gG = 0;
                         if (pixelColor.G > 200) gG = pixelColor.G;
                         vG += gG;
 
                         int gB = (int)(a0_2 + a1_20 * (int)(pixelColor.R) + a1_21 * (int)(pixelColor.G) + a1_22 * (int)(pixelColor.B) + a2__2_2 * (int)(pixelColor.B) * (int)(pixelColor.B));
                         if (gB > 255) gB = 255;
+                        if (gB < 0) gB = 0;
                         if (pixelColor.B > 200) gB = pixelColor.B;
                         vB += gB;
 
@@ -685,8 +694,8 @@ namespace Peldador.TransApplet80.ImageHelper
       
                 // LockBits asks for Format24bppRgb, so each pixel is read as three bytes in the
                 // order blue, green, red, whatever format b1 holds; because b1 is b here, the
-                // caller's own bitmap is the one locked.
-                BitmapData bitmapData1 = b1.LockBits(new Rectangle(0, 0, b1.Width, b1.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
+                // caller's own bitmap is the one locked, read-only so unlocking leaves it as it was.
+                BitmapData bitmapData1 = b1.LockBits(new Rectangle(0, 0, b1.Width, b1.Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
                 int nWidth = bitmapData1.Stride;
                 System.IntPtr Scan0_1 = bitmapData1.Scan0;
                 unsafe
@@ -879,7 +888,7 @@ namespace Peldador.TransApplet80.ImageHelper
                 long vG_3_3 = 0;
                 long vB_3_3 = 0;
 
-                BitmapData bitmapData1 = b1.LockBits(new Rectangle(0, 0, b1.Width, b1.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
+                BitmapData bitmapData1 = b1.LockBits(new Rectangle(0, 0, b1.Width, b1.Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
                 int nWidth = bitmapData1.Stride;
                 System.IntPtr Scan0_1 = bitmapData1.Scan0;
                 unsafe
@@ -1014,6 +1023,7 @@ namespace Peldador.TransApplet80.ImageHelper
 
                             int r2c = (int)(colorCorrectionR_2_1 * r2 + colorCorrectionR_2_2 * r2 * r2);
                             if (r2c > 255) r2c = 255;
+                            if (r2c < 0) r2c = 0;
                             // Source values above 200 are kept as they were, after the clamp, so
                             // they override both correction and clamp.
                             if (r2 > 200) r2c = r2;
@@ -1022,12 +1032,14 @@ namespace Peldador.TransApplet80.ImageHelper
 
                             int g2c = (int)(colorCorrectionG_2_1 * g2 + colorCorrectionG_2_2 * g2 * g2);
                             if (g2c > 255) g2c = 255;
+                            if (g2c < 0) g2c = 0;
                             if (g2 > 200) g2c = g2;
                             vG += g2c;
                             p1[1] = (byte)(g2c);
 
                             int b2c = (int)(colorCorrectionB_2_1 * b2 + colorCorrectionB_2_2 * b2 * b2);
                             if (b2c > 255) b2c = 255;
+                            if (b2c < 0) b2c = 0;
                             if (b2 > 200) b2c = b2;
                             vB += b2c;
                             p1[0] = (byte)(b2c);
@@ -1132,6 +1144,7 @@ namespace Peldador.TransApplet80.ImageHelper
 
                             int r2c = (int)(colorCorrectionR_3_0 + colorCorrectionR_3_1 * r2 + colorCorrectionR_3_2 * r2 * r2);
                             if (r2c > 255) r2c = 255;
+                            if (r2c < 0) r2c = 0;
                             // Source values above 200 are kept as they were, overriding correction
                             // and clamp.
                             if (r2 > 200) r2c = r2;
@@ -1140,12 +1153,14 @@ namespace Peldador.TransApplet80.ImageHelper
 
                             int g2c = (int)(colorCorrectionG_3_0 + colorCorrectionG_3_1 * g2 + colorCorrectionG_3_2 * g2 * g2);
                             if (g2c > 255) g2c = 255;
+                            if (g2c < 0) g2c = 0;
                             if (g2 > 200) g2c = g2;
                             vG += g2c;
                             p1[1] = (byte)(g2c);
 
                             int b2c = (int)(colorCorrectionB_3_0 + colorCorrectionB_3_1 * b2 + colorCorrectionB_3_2 * b2 * b2);
                             if (b2c > 255) b2c = 255;
+                            if (b2c < 0) b2c = 0;
                             if (b2 > 200) b2c = b2;
                             vB += b2c;
                             p1[0] = (byte)(b2c);
@@ -1272,6 +1287,7 @@ namespace Peldador.TransApplet80.ImageHelper
                             // p1[2] before reading p1[2..0] would break that.
                             int r2c = (int)(a0_0 + a1_00 * r2 + a1_01 * g2 + a1_02 * b2 + a2__0_00 * r2 * r2);
                             if (r2c > 255) r2c = 255;
+                            if (r2c < 0) r2c = 0;
                             // The >200 test looks at the source byte, not the corrected value, and
                             // runs after the clamp so it wins over it.
                             if (r2 > 200) r2c = r2;
@@ -1280,12 +1296,14 @@ namespace Peldador.TransApplet80.ImageHelper
 
                             int g2c = (int)(a0_1 + a1_10 * r2 + a1_11 * g2 + a1_12 * b2 + a2__1_1 * g2 * g2);
                             if (g2c > 255) g2c = 255;
+                            if (g2c < 0) g2c = 0;
                             if (g2 > 200) g2c = g2;
                             vG += g2c;
                             p1[1] = (byte)(g2c);
 
                             int b2c = (int)(a0_2 + a1_20 * r2 + a1_21 * g2 + a1_22 * b2 + a2__2_2 * b2 * b2);
                             if (b2c > 255) b2c = 255;
+                            if (b2c < 0) b2c = 0;
                             if (b2 > 200) b2c = b2;
                             vB += b2c;
                             p1[0] = (byte)(b2c);

@@ -270,7 +270,8 @@ namespace Peldador.TransApplet80.ImageSignatureFilterSegment80
                 f.appendText("Start!\n");                                
                 // The sample bitmap from Image.FromFile keeps the sample file open until that
                 // bitmap is disposed.
-                f.script.results_1N = abmSeg.getSampleSegment(sSource, (Bitmap)Image.FromFile(sKey));
+                using (Bitmap sample = (Bitmap)Image.FromFile(sKey))
+                    f.script.results_1N = abmSeg.getSampleSegment(sSource, sample);
 
                 f.appendText("Step 1 End!\n");
 

@@ -194,7 +194,8 @@ namespace Peldador.TransApplet80.ModelBasedSegments
 
 
                 rTemp = null;
-                rTemp = owner.hSeg.getHistogramSegment(new Bitmap(sSource));
+                using (Bitmap bHistogram = new Bitmap(sSource))
+                    rTemp = owner.hSeg.getHistogramSegment(bHistogram);
                 postProcessingROI_1N_1(sSource);
 
                 System.Threading.Thread.Sleep(10);
@@ -514,7 +515,8 @@ namespace Peldador.TransApplet80.ModelBasedSegments
                     rTemp = null;
                     // The histogram segmenter takes a Bitmap rather than a path, so the file is
                     // opened a second time here.
-                    rTemp = owner.hSeg.getHistogramSegment(new Bitmap(sSource));
+                    using (Bitmap bHistogram = new Bitmap(sSource))
+                        rTemp = owner.hSeg.getHistogramSegment(bHistogram);
                     postProcessingROI_1N_1(sSource);
                 }
 

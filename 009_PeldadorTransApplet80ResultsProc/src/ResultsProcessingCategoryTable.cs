@@ -28,10 +28,11 @@ namespace Peldador.TransApplet80.ResultsProcessing
 		/// </summary>
 		public Boolean setList(String fileName)
 		{
+			System.IO.StreamReader file = null;
 			try
 			{
 				init();
-				System.IO.StreamReader file = new System.IO.StreamReader(fileName);
+				file = new System.IO.StreamReader(fileName);
 				string line="";				
 				int i = 0;
 				// Each line is name-ID, image name and category separated by tabs; fewer than
@@ -49,6 +50,7 @@ namespace Peldador.TransApplet80.ResultsProcessing
 			}
 			catch
 			{
+				if (file != null) file.Close();
 				// Rows read before the failing line stay in the table even though false is
 				// returned.
 				return false;

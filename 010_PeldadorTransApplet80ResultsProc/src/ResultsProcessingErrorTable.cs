@@ -29,7 +29,7 @@ namespace Peldador.TransApplet80.ResultsProcessing
 
         public bool setList(string fileName)
         {
-            
+            StreamReader reader = null;
             try
             {
 
@@ -37,7 +37,7 @@ namespace Peldador.TransApplet80.ResultsProcessing
             
             // A line with fewer than three tab-separated fields throws here, making this method
             // return false with the lists left partly filled.
-            StreamReader reader = new StreamReader(fileName);
+            reader = new StreamReader(fileName);
             string fileString = "";
 
             while (reader.Peek() != -1)
@@ -64,7 +64,7 @@ namespace Peldador.TransApplet80.ResultsProcessing
 
             catch
             {
-
+              if (reader != null) reader.Close();
               return false;
 
             }

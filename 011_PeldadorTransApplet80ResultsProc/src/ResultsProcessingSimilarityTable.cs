@@ -35,12 +35,13 @@ namespace Peldador.TransApplet80.ResultsProcessingSimilarityTable
 
 		public bool setListShort(string fileName)
 		{
+			StreamReader streamReader = null;
 			try
 			{
 				// The lists are replaced before reading, so a failed read leaves only the rows
 				// read so far, and the earlier table is lost.
 				init();
-				StreamReader streamReader = new StreamReader(fileName);
+				streamReader = new StreamReader(fileName);
 				string sRecord = "";
 				while (streamReader.Peek() != -1)
 				{
@@ -66,11 +67,11 @@ namespace Peldador.TransApplet80.ResultsProcessingSimilarityTable
 						abScore.Add(nScore);
 					}
 				}
-				// This is reached only on success; on an exception the reader is not closed.
 				streamReader.Close();
 			}
 			catch
 			{
+				if (streamReader != null) streamReader.Close();
 				return false;
 			}
 			return true;
@@ -78,10 +79,11 @@ namespace Peldador.TransApplet80.ResultsProcessingSimilarityTable
 
 		public bool setListLong(string fileName)
 		{
+			StreamReader streamReader = null;
 			try
 			{
 				init();
-				StreamReader streamReader = new StreamReader(fileName);
+				streamReader = new StreamReader(fileName);
 				string sRecord = "";
 				while (streamReader.Peek() != -1)
 				{
@@ -103,6 +105,7 @@ namespace Peldador.TransApplet80.ResultsProcessingSimilarityTable
 			}
 			catch
 			{
+				if (streamReader != null) streamReader.Close();
 				return false;
 			}
 			return true;
