@@ -30,6 +30,7 @@ namespace Peldador.TransApplet80.ResultsProcessing
         public bool setList(string fileName)
         {
             StreamReader reader = null;
+            
             try
             {
 
@@ -64,7 +65,11 @@ namespace Peldador.TransApplet80.ResultsProcessing
 
             catch
             {
-              if (reader != null) reader.Close();
+              if (reader != null)
+              {
+                  reader.Close();
+              }
+
               return false;
 
             }
