@@ -38,6 +38,10 @@ public class VideoInput80Tests
         Assert.True(video.setVideoToImagesDir(dir + "/one"));
         Assert.True(video.videoToImages());
         Assert.True(File.Exists(dir + "/one/clip.0000100.jpg"));
+
+        Process.Start(new ProcessStartInfo("ffmpeg", "-nostdin -v error -f lavfi -i color=red:s=426x240:r=25:d=1 " + dir + "/wide.flv") { UseShellExecute = false }).WaitForExit();
+        Assert.True(video.setVideoFile((dir + "/wide.flv").Replace('/', '\\')));
+        Assert.Equal("red", colour(video.getBitmap(0.5f)));
         Directory.Delete(dir, true);
     }
 

@@ -856,7 +856,7 @@ namespace Peldador.TransApplet80.FlvInputA80
 				int w3 = width*3;
 				byte* ptr1=(byte *)frame.GetData0();
 				
-				bufferPtr = Marshal.AllocHGlobal(w3*height);
+				bufferPtr = Marshal.AllocHGlobal(width*4*height);
 				
 				byte* bufferPtr1 = (byte *)(void *)bufferPtr;
 				for(int h=0; h<height; h++)
@@ -866,12 +866,14 @@ namespace Peldador.TransApplet80.FlvInputA80
 		         		*bufferPtr1++ = ptr1[w3*h+w+2];
 		         		*bufferPtr1++ = ptr1[w3*h+w+1];
 		         		*bufferPtr1++ = ptr1[w3*h+w];
+		         		*bufferPtr1++ = 255;
 					}
 				}
 				b =  null;
-				b = new Bitmap(width,height, w3,PixelFormat.Format24bppRgb,bufferPtr);
+				b = new Bitmap(width,height, width*4,PixelFormat.Format32bppRgb,bufferPtr);
 				b.Save("tmp_"+idx+".jpg",ImageFormat.Jpeg);
 				Marshal.FreeHGlobal(bufferPtr);
+				bufferPtr = IntPtr.Zero;
 				
 			}
 			catch (Exception e)

@@ -190,7 +190,9 @@ namespace Peldador.TransApplet80.ModelBasedSegments
 
                 if (canPrint) appendText("First Set of Image processing Filters! \n");
 
+                Image old = owner.pictureBox4.Image;
                 owner.pictureBox4.Image = Image.FromFile(sSource);
+                old.Dispose();
 
 
                 rTemp = null;
@@ -219,7 +221,9 @@ namespace Peldador.TransApplet80.ModelBasedSegments
                 if (canPrint) appendText("First Set of Image processing Filters! \n");
 
 
+                Image old = owner.pictureBox4.Image;
                 owner.pictureBox4.Image = Image.FromFile(sSource);
+                old.Dispose();
 
 
                 rTemp = null;
@@ -249,7 +253,9 @@ namespace Peldador.TransApplet80.ModelBasedSegments
 
 
 
+                Image old = owner.pictureBox4.Image;
                 owner.pictureBox4.Image = Image.FromFile(sSource);
+                old.Dispose();
 
 
 
@@ -474,7 +480,9 @@ namespace Peldador.TransApplet80.ModelBasedSegments
                     // Unlike the other steps, this one goes through setPicture, which marshals to
                     // the UI thread. The other steps assign pictureBox4.Image directly and so must
                     // run on the UI thread.
+                    Image old = owner.pictureBox4.Image;
                     this.setPicture((Bitmap)Bitmap.FromFile(sSource));
+                    if (i > 0) old.Dispose();
 
                     rTemp = null;
                     rTemp = owner.conSeg.getConnectionSegment(sSource);
@@ -509,7 +517,9 @@ namespace Peldador.TransApplet80.ModelBasedSegments
 
 
                     appendText("" + i + ". " + sSource + "\n");
+                    Image old = owner.pictureBox4.Image;
                     owner.pictureBox4.Image = Image.FromFile(sSource);
+                    old.Dispose();
 
 
                     rTemp = null;
@@ -548,7 +558,9 @@ namespace Peldador.TransApplet80.ModelBasedSegments
 
 
                     appendText("" + i + ". " + sSource + "\n");
+                    Image old = owner.pictureBox4.Image;
                     owner.pictureBox4.Image = Image.FromFile(sSource);
+                    old.Dispose();
 
 
                     rTemp = null;
@@ -583,7 +595,9 @@ namespace Peldador.TransApplet80.ModelBasedSegments
 
 
                     appendText("" + i + ". " + sSource + "\n");
+                    Image old = owner.pictureBox4.Image;
                     owner.pictureBox4.Image = Image.FromFile(sSource);
+                    old.Dispose();
 
 
 
