@@ -1,4 +1,4 @@
-// Named by the usings of 006; nothing fills it.
+// Named by the usings of ImageSignatureFilterSegment80; nothing fills it.
 namespace Peldador.TransApplet80.ImageSignature80
 {
 }
