@@ -452,8 +452,8 @@ namespace Peldador.TransApplet80.FlvInputA80
 		}
 		
 		/// <summary>
-		/// Reopening the input and its decoder is the only way back to the start. reRet0 then
-		/// decodes the first video packet, which leaves i at 1.
+		/// Reopening the input and its decoder is the only way back to the start. readFirstFrame
+		/// then decodes the first video packet, which leaves i at 1.
 		/// </summary>
 		private bool reSet()
 		{
@@ -470,7 +470,7 @@ namespace Peldador.TransApplet80.FlvInputA80
 				if(!initVideo())
 					return false;
 				
-				reRet0();
+				readFirstFrame();
 				
 				
 			}
@@ -482,7 +482,7 @@ namespace Peldador.TransApplet80.FlvInputA80
 			return true;		
 		}
 		
-		private bool reRet0()
+		private bool readFirstFrame()
 		{
 			
 			

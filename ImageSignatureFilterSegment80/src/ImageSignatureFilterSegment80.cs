@@ -22,7 +22,7 @@ namespace Peldador.TransApplet80.ImageSignatureFilterSegment80
     /// </summary>
     public class ImageSignatureFilterSegment80
     {
-        internal RichTextBox d; internal PictureBox pixtureBox1;
+        internal RichTextBox d; internal PictureBox pictureBox1;
         internal ImageSignatureFilter imgSigFilter;
         internal EntryPoint80.EntryPoint80 script;
         internal ImageSignatureFilterSegmentLayer imgFlayer;
@@ -33,7 +33,7 @@ namespace Peldador.TransApplet80.ImageSignatureFilterSegment80
             d = d1;
             // Without a caller-supplied PictureBox, a fresh one stands in so that sample
             // segmentation still has one to receive.
-            pixtureBox1 = new PictureBox();
+            pictureBox1 = new PictureBox();
             imgSigFilter = script.signatureFilter;
             // The helper and the layer are built after script and d are set, because the layer
             // reads them back through this instance.
@@ -44,7 +44,7 @@ namespace Peldador.TransApplet80.ImageSignatureFilterSegment80
         public ImageSignatureFilterSegment80(RichTextBox d1, PictureBox p1,  EntryPoint80.EntryPoint80 script1 )
         {
             script = script1;
-            d = d1; pixtureBox1 = p1;
+            d = d1; pictureBox1 = p1;
             imgSigFilter = script.signatureFilter;
             h80 = new Helper80.Helper80(d);
             imgFlayer = new ImageSignatureFilterSegmentLayer(this);
@@ -228,7 +228,7 @@ namespace Peldador.TransApplet80.ImageSignatureFilterSegment80
             f = f1;
             // The segmenter shares the entry object's text box and picture box, and the script of
             // the layer that created it.
-            abmSeg = new SampleSegments.SampleSegments(f1.a.d, f1.a.pixtureBox1, f1.script);
+            abmSeg = new SampleSegments.SampleSegments(f1.a.d, f1.a.pictureBox1, f1.script);
         }
         public bool start_As_Phase1(String sSource, String sKey)
         {

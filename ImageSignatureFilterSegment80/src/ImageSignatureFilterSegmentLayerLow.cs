@@ -31,7 +31,7 @@ namespace Peldador.TransApplet80.ImageSignatureFilterSegment80
 
         internal void init(ImageSignatureFilterSegment80 a1)
         {
-            modelbasedSeg = new ModelBasedSegmentN((ImageSignatureFilterSegmentLayer)this, a1.d, a1.pixtureBox1);
+            modelbasedSeg = new ModelBasedSegmentN((ImageSignatureFilterSegmentLayer)this, a1.d, a1.pictureBox1);
             abmSeg = new ABMBasedSegmentN((ImageSignatureFilterSegmentLayer)this);
             abmSegN = new ABMBasedSegmentN((ImageSignatureFilterSegmentLayer)this);
             postP = new PostProcessing(this);

@@ -64,7 +64,7 @@ namespace Peldador.TransApplet80.VisualData_ColorCorrection
         /// Pass D likewise sets b2__1_1 to 0.004 when calling process3.
         /// </summary>
         double b2__0_00 = .006, b2__1_1 = -0.009   , b2__2_2 = -0.009;
-        ImageHelper.ImageHelper myObj = new ImageHelper.ImageHelper();
+        ImageHelper.ImageHelper imageHelper = new ImageHelper.ImageHelper();
         BlackAndWhiteImage blackAndWhiteImage = new BlackAndWhiteImage();
         ColorImages colorImages = new ColorImages();
 
@@ -98,7 +98,7 @@ namespace Peldador.TransApplet80.VisualData_ColorCorrection
             }
             else
             {
-                b1 = myObj.getCroppedImagePixels(x, y, w, h, bInput);
+                b1 = imageHelper.getCroppedImagePixels(x, y, w, h, bInput);
                 return true;
             }
         }

@@ -73,7 +73,7 @@ namespace Peldador.TransApplet80.VisualData_ColorCorrection
 
 
 
-		ImageHelper.ImageHelper myObj = new ImageHelper.ImageHelper();
+		ImageHelper.ImageHelper imageHelper = new ImageHelper.ImageHelper();
 		BlackAndWhiteImage blackAndWhiteImage = new BlackAndWhiteImage();
 		ColorImages			colorImages = new ColorImages ();
 
@@ -103,7 +103,7 @@ namespace Peldador.TransApplet80.VisualData_ColorCorrection
 
 			// Cropping happens when the image is set. Later calls to getImage or getImageKey work
 			// only on the cropped region.
-			b1 = myObj.getCroppedImagePixels (x ,  y,  w, h , bInput);
+			b1 = imageHelper.getCroppedImagePixels (x ,  y,  w, h , bInput);
 
 			return true;
 		}
