@@ -95,13 +95,13 @@ namespace Peldador.TransApplet80.ImageHelper
                     {
                         System.Drawing.Color pixelColor = b.GetPixel(x, y);
 
-                        int gR = (int)(pixelColor.R);
+                        int gR = pixelColor.R;
                         vR += gR;
 
-                        int gG = (int)(pixelColor.G);
+                        int gG = pixelColor.G;
                         vG += gG;
 
-                        int gB = (int)(pixelColor.B);
+                        int gB = pixelColor.B;
                         vB += gB;                        
 
                     }
@@ -170,13 +170,13 @@ namespace Peldador.TransApplet80.ImageHelper
                     {
                         System.Drawing.Color pixelColor = b.GetPixel(x, y);
 
-                        int gR = (int)(pixelColor.R);
+                        int gR = pixelColor.R;
                         vR += gR;
 
-                        int gG = (int)(pixelColor.G);
+                        int gG = pixelColor.G;
                         vG += gG;
 
-                        int gB = (int)(pixelColor.B);
+                        int gB = pixelColor.B;
                         vB += gB;
 
                         // Higher Half and Lower Half
@@ -263,15 +263,15 @@ namespace Peldador.TransApplet80.ImageHelper
 
                         // Linear gain applied to the GetPixel value; results above 255 are clamped
                         // before being summed and stored.
-                        int gR = (int)(colorCorrectionR * (int)(pixelColor.R));
+                        int gR = (int)(colorCorrectionR * pixelColor.R);
                         if (gR > 255) gR = 255;
                         vR += gR;
 
-                        int gG = (int)(colorCorrectionG * (int)(pixelColor.G));
+                        int gG = (int)(colorCorrectionG * pixelColor.G);
                         if (gG > 255) gG = 255;
                         vG += gG;
 
-                        int gB = (int)(colorCorrectionB * (int)(pixelColor.B));
+                        int gB = (int)(colorCorrectionB * pixelColor.B);
                         if (gB > 255) gB = 255;
                         vB += gB;
 
@@ -328,7 +328,7 @@ namespace Peldador.TransApplet80.ImageHelper
 
                         // Average
 
-                        int gR = (int)( colorCorrectionR_2_1 * (int)(pixelColor.R) + colorCorrectionR_2_2 * (int)(pixelColor.R) * (int)(pixelColor.R));
+                        int gR = (int)( colorCorrectionR_2_1 * pixelColor.R + colorCorrectionR_2_2 * pixelColor.R * pixelColor.R);
                         if (gR > 255) gR = 255;
                         if (gR < 0) gR = 0;
                         // Source values above 200 are copied unchanged, overriding both the
@@ -337,13 +337,13 @@ namespace Peldador.TransApplet80.ImageHelper
                         if (pixelColor.R > 200) gR = pixelColor.R;
                         vR += gR;
 
-                        int gG = (int)(colorCorrectionG_2_1 * (int)(pixelColor.G) + colorCorrectionG_2_2 * (int)(pixelColor.G) * (int)(pixelColor.G));
+                        int gG = (int)(colorCorrectionG_2_1 * pixelColor.G + colorCorrectionG_2_2 * pixelColor.G * pixelColor.G);
                         if (gG > 255) gG = 255;
                         if (gG < 0) gG = 0;
                         if (pixelColor.G > 200) gG = pixelColor.G;
                         vG += gG;
 
-                        int gB = (int)(colorCorrectionB_2_1 * (int)(pixelColor.B) + colorCorrectionB_2_2 * (int)(pixelColor.B) * (int)(pixelColor.B));
+                        int gB = (int)(colorCorrectionB_2_1 * pixelColor.B + colorCorrectionB_2_2 * pixelColor.B * pixelColor.B);
                         if (gB > 255) gB = 255;
                         if (gB < 0) gB = 0;
                         if (pixelColor.B > 200) gB = pixelColor.B;
@@ -425,19 +425,19 @@ namespace Peldador.TransApplet80.ImageHelper
 
                         // Adds a constant term to the quadratic, c0 + c1*v + c2*v*v; e.g. c0 5, c1
                         // 1, c2 0 on v 50 give 55.
-                        int gR = (int)(colorCorrectionR_3_0 + colorCorrectionR_3_1 * (int)(pixelColor.R) + colorCorrectionR_3_2 * (int)(pixelColor.R) * (int)(pixelColor.R));
+                        int gR = (int)(colorCorrectionR_3_0 + colorCorrectionR_3_1 * pixelColor.R + colorCorrectionR_3_2 * pixelColor.R * pixelColor.R);
                         if (gR > 255) gR = 255;
                         if (gR < 0) gR = 0;
                         if (pixelColor.R > 200) gR = pixelColor.R;
                         vR += gR;
 
-                        int gG = (int)(colorCorrectionG_3_0 + colorCorrectionG_3_1 * (int)(pixelColor.G) + colorCorrectionG_3_2 * (int)(pixelColor.G) * (int)(pixelColor.G));
+                        int gG = (int)(colorCorrectionG_3_0 + colorCorrectionG_3_1 * pixelColor.G + colorCorrectionG_3_2 * pixelColor.G * pixelColor.G);
                         if (gG > 255) gG = 255;
                         if (gG < 0) gG = 0;
                         if (pixelColor.G > 200) gG = pixelColor.G;
                         vG += gG;
 
-                        int gB = (int)(colorCorrectionB_3_0 + colorCorrectionB_3_1 * (int)(pixelColor.B) + colorCorrectionB_3_2 * (int)(pixelColor.B) * (int)(pixelColor.B));
+                        int gB = (int)(colorCorrectionB_3_0 + colorCorrectionB_3_1 * pixelColor.B + colorCorrectionB_3_2 * pixelColor.B * pixelColor.B);
                         if (gB > 255) gB = 255;
                         if (gB < 0) gB = 0;
                         if (pixelColor.B > 200) gB = pixelColor.B;
@@ -541,19 +541,19 @@ namespace Peldador.TransApplet80.ImageHelper
                         // input j (0 = R, 1 = G, 2 = B) for output k, and a2 the quadratic term.
                         // All three inputs are read from the same unmodified source pixel, so the
                         // order of R, G and B here does not matter.
-                        int gR = (int)(a0_0 + a1_00 * (int)(pixelColor.R) + a1_01 * (int)(pixelColor.G) + a1_02 * (int)(pixelColor.B) + a2__0_00 * (int)(pixelColor.R) * (int)(pixelColor.R));
+                        int gR = (int)(a0_0 + a1_00 * pixelColor.R + a1_01 * pixelColor.G + a1_02 * pixelColor.B + a2__0_00 * pixelColor.R * pixelColor.R);
                         if (gR > 255) gR = 255;
                         if (gR < 0) gR = 0;
                         if (pixelColor.R > 200) gR = pixelColor.R;
                         vR += gR;
 
-                        int gG = (int)(a0_1 + a1_10 * (int)(pixelColor.R) + a1_11 * (int)(pixelColor.G) + a1_12 * (int)(pixelColor.B) + a2__1_1 * (int)(pixelColor.G) * (int)(pixelColor.G));
+                        int gG = (int)(a0_1 + a1_10 * pixelColor.R + a1_11 * pixelColor.G + a1_12 * pixelColor.B + a2__1_1 * pixelColor.G * pixelColor.G);
                         if (gG > 255) gG = 255;
                         if (gG < 0) gG = 0;
                         if (pixelColor.G > 200) gG = pixelColor.G;
                         vG += gG;
 
-                        int gB = (int)(a0_2 + a1_20 * (int)(pixelColor.R) + a1_21 * (int)(pixelColor.G) + a1_22 * (int)(pixelColor.B) + a2__2_2 * (int)(pixelColor.B) * (int)(pixelColor.B));
+                        int gB = (int)(a0_2 + a1_20 * pixelColor.R + a1_21 * pixelColor.G + a1_22 * pixelColor.B + a2__2_2 * pixelColor.B * pixelColor.B);
                         if (gB > 255) gB = 255;
                         if (gB < 0) gB = 0;
                         if (pixelColor.B > 200) gB = pixelColor.B;
@@ -696,7 +696,6 @@ namespace Peldador.TransApplet80.ImageHelper
                 // order blue, green, red, whatever format b1 holds; because b1 is b here, the
                 // caller's own bitmap is the one locked, read-only so unlocking leaves it as it was.
                 BitmapData bitmapData1 = b1.LockBits(new Rectangle(0, 0, b1.Width, b1.Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
-                int nWidth = bitmapData1.Stride;
                 System.IntPtr Scan0_1 = bitmapData1.Scan0;
                 unsafe
                 {
@@ -717,9 +716,9 @@ namespace Peldador.TransApplet80.ImageHelper
                             byte g2 = p1[1];
                             byte r2 = p1[2];
 
-                            int r2c = (int)(r2);
-                            int g2c = (int)(g2);
-                            int b2c = (int)(b2);
+                            int r2c = r2;
+                            int g2c = g2;
+                            int b2c = b2;
 
 
                             vR += r2c;
@@ -779,7 +778,6 @@ namespace Peldador.TransApplet80.ImageHelper
                 long vB = 0;
 
                 BitmapData bitmapData1 = b1.LockBits(new Rectangle(0, 0, b1.Width, b1.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
-                int nWidth = bitmapData1.Stride;
                 System.IntPtr Scan0_1 = bitmapData1.Scan0;
                 unsafe
                 {
@@ -889,7 +887,6 @@ namespace Peldador.TransApplet80.ImageHelper
                 long vB_3_3 = 0;
 
                 BitmapData bitmapData1 = b1.LockBits(new Rectangle(0, 0, b1.Width, b1.Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
-                int nWidth = bitmapData1.Stride;
                 System.IntPtr Scan0_1 = bitmapData1.Scan0;
                 unsafe
                 {
@@ -907,9 +904,9 @@ namespace Peldador.TransApplet80.ImageHelper
                             byte g2 = p1[1];
                             byte r2 = p1[2];
 
-                            int r2c = (int)(r2);
-                            int g2c = (int)(g2);
-                            int b2c = (int)(b2);
+                            int r2c = r2;
+                            int g2c = g2;
+                            int b2c = b2;
 
 
                             vR += r2c;
@@ -1002,7 +999,6 @@ namespace Peldador.TransApplet80.ImageHelper
                 long vB_2_2 = 0;
 
                 BitmapData bitmapData1 = b1.LockBits(new Rectangle(0, 0, b1.Width, b1.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
-                int nWidth = bitmapData1.Stride;
                 System.IntPtr Scan0_1 = bitmapData1.Scan0;
                 unsafe
                 {
@@ -1124,7 +1120,6 @@ namespace Peldador.TransApplet80.ImageHelper
 
 
                 BitmapData bitmapData1 = b1.LockBits(new Rectangle(0, 0, b1.Width, b1.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
-                int nWidth = bitmapData1.Stride;
                 System.IntPtr Scan0_1 = bitmapData1.Scan0;
                 unsafe
                 {
@@ -1263,7 +1258,6 @@ namespace Peldador.TransApplet80.ImageHelper
 
 
                 BitmapData bitmapData1 = b1.LockBits(new Rectangle(0, 0, b1.Width, b1.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
-                int nWidth = bitmapData1.Stride;
                 System.IntPtr Scan0_1 = bitmapData1.Scan0;
                 unsafe
                 {

@@ -111,14 +111,14 @@ namespace Peldador.TransApplet80.ModelBasedSegments
 
           
 
-            conSeg = new ConnectionSegment.ConnectionSegment(dis, (ImageProcessing80.ImageProcessing80)script.imageProcessingFilter, script.reductionFilter);
-            hSeg = new HistogramSegment.HistogramSegment(dis, (ImagePacket80.ImagePacket80)script.imagePacket, (ImagePreProcessing80.ImagePreProcessing80)script.imagePreProcessingFilter, (ImageProcessing80.ImageProcessing80)script.imageProcessingFilter, script.reductionFilter);
+            conSeg = new ConnectionSegment.ConnectionSegment(dis, script.imageProcessingFilter, script.reductionFilter);
+            hSeg = new HistogramSegment.HistogramSegment(dis, script.imagePacket, script.imagePreProcessingFilter, script.imageProcessingFilter, script.reductionFilter);
             // Min and Max stay fixed at 3 and 97 for every run; only the area threshold can be
             // changed from outside.
             hSeg.Min = 3;
             hSeg.Max = 97;
-            colorSeg = new ColorSegment.ColorSegment(dis, (ImagePreProcessing80.ImagePreProcessing80)script.imagePreProcessingFilter, (ImageProcessing80.ImageProcessing80)script.imageProcessingFilter, script.reductionFilter);
-            colorSegHSI = new ColorSegment.ColorSegmentHSG(dis, (ImagePreProcessing80.ImagePreProcessing80)script.imagePreProcessingFilter, (ImageProcessing80.ImageProcessing80)script.imageProcessingFilter, script.reductionFilter);
+            colorSeg = new ColorSegment.ColorSegment(dis, script.imagePreProcessingFilter, script.imageProcessingFilter, script.reductionFilter);
+            colorSegHSI = new ColorSegment.ColorSegmentHSG(dis, script.imagePreProcessingFilter, script.imageProcessingFilter, script.reductionFilter);
        
 
             abmSeg = new ModelBasedSegmentsLayer(this);
