@@ -92,16 +92,6 @@ namespace Peldador.TransApplet80.ResultsProcessing
                 return false;
             }
 
-            if (nameA == null)
-            {
-                return false;
-            }
-
-            if (nameB == null)
-            {
-                return false;
-            }
-
             if (nameB == null)
             {
                 return false;
