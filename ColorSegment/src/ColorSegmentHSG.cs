@@ -127,20 +127,11 @@ namespace Peldador.TransApplet80.ColorSegment {
             if( cl70.canPrint ) {
                 cl70.appendText("Scaling: a, b, a/b   "+cl70.originalW+" "+cl70.new_w+" "+ratioW+" "+ratioH+"\n");
             }
-            float ratio = (float)(cl70.originalW + cl70.originalH) / (cl70.getNormalizedW() + cl70.getNormalizedH());
 
             rTemp = null;
             rTemp = new Results_1N();
             int nObjects = cl70.getCount();
-            int[] area = cl70.getArea();
-            int[] xArray = cl70.getX();
-            int[] yArray = cl70.getY();
-            int[] peri = cl70.getPerimeter();
             for( int i = 0; i < nObjects; i++ ) {
-                int xx = xArray[i];
-                int yy = yArray[i];
-                int width  = (int)(peri[i]*ratio)/4;
-                int height = (int)(peri[i]*ratio)/4;
                 int x = (int)(cl70.xStartArrayFinal[i]*ratioW);
                 int y = (int)(cl70.yStartArrayFinal[i]*ratioH);
                 int x2 = (int)(cl70.xEndArrayFinal[i]*ratioW);

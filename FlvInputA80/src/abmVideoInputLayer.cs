@@ -173,8 +173,7 @@ namespace Peldador.TransApplet80.FlvInputA80
 					int streamsCount = formatCtx.NbStreams;
 					for (i = 0; i < streamsCount; i++)
 					{
-						int codecType_i = formatCtx.GetCodecTypeForStream(i);
-						if (codecType_i == Av.CODEC_TYPE_VIDEO)
+						if (formatCtx.GetCodecTypeForStream(i) == Av.CODEC_TYPE_VIDEO)
 						{
 							videoStream = i;
 							break;
@@ -501,8 +500,7 @@ namespace Peldador.TransApplet80.FlvInputA80
 				{
 					eof=false;
 					// Is this a packet from the video stream?
-					int packet_StreamIndex = packet.StreamIndex;
-					if (packet_StreamIndex == videoStream)
+					if (packet.StreamIndex == videoStream)
 					{
 						// Decode video frame
 						
@@ -540,8 +538,7 @@ namespace Peldador.TransApplet80.FlvInputA80
 				{
 					eof=false;
 					// Is this a packet from the video stream?
-					int packet_StreamIndex = packet.StreamIndex;
-					if (packet_StreamIndex == videoStream)
+					if (packet.StreamIndex == videoStream)
 					{
 						// Decode video frame
 						
@@ -594,8 +591,7 @@ namespace Peldador.TransApplet80.FlvInputA80
 				{
 					eof=false;
 					// Is this a packet from the video stream?
-					int packet_StreamIndex = packet.StreamIndex;
-					if (packet_StreamIndex == videoStream)
+					if (packet.StreamIndex == videoStream)
 					{
 						// Decode video frame
 						
@@ -672,8 +668,7 @@ namespace Peldador.TransApplet80.FlvInputA80
 					int streamsCount = formatCtx.NbStreams;
 					for (i = 0; i < streamsCount; i++)
 					{
-						int codecType_i = formatCtx.GetCodecTypeForStream(i);
-						if (codecType_i == Av.CODEC_TYPE_VIDEO)
+						if (formatCtx.GetCodecTypeForStream(i) == Av.CODEC_TYPE_VIDEO)
 						{
 							videoStream = i;
 							break;

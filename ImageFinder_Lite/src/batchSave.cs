@@ -504,7 +504,6 @@ namespace ImageFinder_Lite
 		{
 			StreamReader sr;
 			int n = 0;
-			string sTmp = "";
 			try
 			{
 				sr = new StreamReader(fileName);
@@ -524,24 +523,16 @@ namespace ImageFinder_Lite
 
 				for(int i=0; i<n; ++i)
 				{
-					sTmp = sr.ReadLine();
 					// Only the first field of each record is turned into an absolute path; the
 					// path field is kept as read.
-					imageAbsoultePath[i] = relToAbs(sTmp);
-					sTmp = sr.ReadLine();
-					ImageID[i] = sTmp;
-					sTmp = sr.ReadLine();
-					ImageName[i] = sTmp;
-					sTmp = sr.ReadLine();
-					ImagePath[i] = sTmp;
-					sTmp = sr.ReadLine();
-					ImageX[i] = sTmp;
-					sTmp = sr.ReadLine();
-					ImageY[i] = sTmp;
-					sTmp = sr.ReadLine();
-					ImageW[i] = sTmp;
-					sTmp = sr.ReadLine();
-					ImageH[i] = sTmp;
+					imageAbsoultePath[i] = relToAbs(sr.ReadLine());
+					ImageID[i] = sr.ReadLine();
+					ImageName[i] = sr.ReadLine();
+					ImagePath[i] = sr.ReadLine();
+					ImageX[i] = sr.ReadLine();
+					ImageY[i] = sr.ReadLine();
+					ImageW[i] = sr.ReadLine();
+					ImageH[i] = sr.ReadLine();
 				}
 				sr.Close();
 			}

@@ -34,7 +34,6 @@ namespace Peldador.TransApplet80.ResultsProcessing
 				init();
 				file = new System.IO.StreamReader(fileName);
 				string line="";				
-				int i = 0;
 				// Each line is name-ID, image name and category separated by tabs; fewer than
 				// three fields or a non-integer category throws and ends the load.
 				while (file.Peek() != -1)
@@ -43,8 +42,7 @@ namespace Peldador.TransApplet80.ResultsProcessing
 					string[] tmp=line.Split(new char[]{'\t'});
 					ID_Record.Add(tmp[0]);
 					nameA.Add(tmp[1]);
-					int tmp2=int.Parse(tmp[2]);
-					category.Add(tmp2);
+					category.Add(int.Parse(tmp[2]));
 				}
 				file.Close();
 			}

@@ -63,8 +63,7 @@ namespace Peldador.TransApplet80.ResultsProcessingSimilarityTable
 						else
 							sID = sArray[2].Substring(0, lastInd);
 						idB.Add(sID);
-						int nScore = int.Parse(sArray[3]);
-						abScore.Add(nScore);
+						abScore.Add(int.Parse(sArray[3]));
 					}
 				}
 				streamReader.Close();
@@ -97,8 +96,7 @@ namespace Peldador.TransApplet80.ResultsProcessingSimilarityTable
 						nameB.Add(sArray[2]);
 						pathB.Add(sArray[3]);
 						idB.Add(sArray[4]);
-						int nScore = int.Parse(sArray[5]);
-						abScore.Add(nScore);
+						abScore.Add(int.Parse(sArray[5]));
 					}
 				}
 				streamReader.Close();
@@ -297,7 +295,7 @@ namespace Peldador.TransApplet80.ResultsProcessingSimilarityTable
 			for (int ind = 0; ind < n; ind++)
 			{
 				string value = AList[ind];
-				if (sCurrentname.Equals(value) == true)
+				if (sCurrentname.Equals(value))
 					matchIndexList.Add(ind);
 			}
 			if (matchIndexList.Count == 0)

@@ -43,8 +43,7 @@ namespace Peldador.TransApplet80.Utility80
         {
             // Checks run in order and stop at the first failure, so only one message is shown per
             // call.
-            bool fe = true;
-            fe = Directory.Exists(path);
+            bool fe = Directory.Exists(path);
             if (!fe)
             {
                 appendText("Image folder does not exist!\n");
@@ -159,7 +158,6 @@ namespace Peldador.TransApplet80.Utility80
             abmBioLayerCheckMissed abms2cm = new abmBioLayerCheckMissed(this);
             // The 0 and 1 arguments are passed unchanged to abmBioLayerCheckMissed.run.
             abms2cm.run(0, outputFile , answerFile, 1);
-            abms2cm = null;
             return true;
         }
 

@@ -363,8 +363,6 @@ namespace Peldador.TransApplet80.VisualData_ColorCorrection
             message += "\n\n avg_3_3 = " + colorImages.getRedAvg_3_3() + "\t" + colorImages.getGreenAvg_3_3() + "\t" + colorImages.getBlueAvg_3_3() + "\n";
 
 
-            int sum = colorImages.getRedAvg() + colorImages.getGreenAvg() + colorImages.getBlueAvg();    
-
             this.b1 = null;
             this.b1 = this.colorImages.getColorImage();
             return true;

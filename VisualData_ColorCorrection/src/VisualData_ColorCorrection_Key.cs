@@ -312,10 +312,7 @@ namespace Peldador.TransApplet80.VisualData_ColorCorrection
 			message += "\n\n avg_3_2 = " + colorImages.getRedAvg_3_2() + "\t" + colorImages.getGreenAvg_3_2() + "\t" + colorImages.getBlueAvg_3_2() +"\n";
 			message += "\n\n avg_3_3 = " + colorImages.getRedAvg_3_3() + "\t" + colorImages.getGreenAvg_3_3() + "\t" + colorImages.getBlueAvg_3_3() +"\n";
 
-			// The sum is computed, but it is not compared to anything here. Whenever process2
-			// succeeds, the corrected image replaces b1 regardless of brightness.
-			int		myAvg = colorImages.getRedAvg() + colorImages.getGreenAvg() + colorImages.getBlueAvg();
-
+			// Whenever process2 succeeds, the corrected image replaces b1 regardless of brightness.
 		
 				b1 = null;
 				b1 = colorImages.getColorImage ();
