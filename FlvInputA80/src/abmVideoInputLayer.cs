@@ -313,7 +313,7 @@ namespace Peldador.TransApplet80.FlvInputA80
         {
 			if(!getVideoFileStatus())
 				return null;        
-			String s = "ffmepg -i "+getVideoFile()+" -ss "+i +" vframe "+1+" -f image2 "+getFileName(i);
+			String s = "ffmpeg -i "+getVideoFile()+" -ss "+i +" vframe "+1+" -f image2 "+getFileName(i);
             try 
 			{
 				
